@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour; it carries no fields or behaviour.
+/// </summary>
+public class GameplayController : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component with no behaviour of its own.
+/// </summary>
+public class InputNameDefault : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component with no behaviour of its own.
+/// </summary>
+public class LocalizedText : MonoBehaviour{
+}
