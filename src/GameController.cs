@@ -9,7 +9,6 @@ using System.Linq;
 using UnityEngine.SceneManagement;
 using System.Text;
 using Selbetia.UI.Status;
-using Selbetia.UI.Overlay;
 using Assets.SimpleAndroidNotifications;
 
 public class GameController : MonoBehaviour

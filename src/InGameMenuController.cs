@@ -95,6 +95,7 @@ public class InGameMenuController : MonoBehaviour
     private void Awake()
     {
         _animator = GetComponent<Animator>();
+        controller = GameController.Instance.GetComponent<RootController>();
         // Subscribed in Awake and removed in OnDestroy, so each stat change redraws only that bar
         // while this object exists.
         GameController.Instance.SaveData.OnStatChanged += SetStatusBar;
@@ -675,9 +676,7 @@ public class InGameMenuController : MonoBehaviour
     public void ShowNextSemester()
     {
         var isPassedStats = GameController.Instance.SaveData.CheckNewSemesterStatsPass();
-        // Passing stats give END_SEMESTER_LV and failing gives LOW_STAT, so the LOW_AKA test below
-        // is never true and "pass" is always set true.
-        var endGameState = isPassedStats ? GAME_OVER.END_SEMESTER_LV : GAME_OVER.LOW_STAT;
+        var endGameState = isPassedStats ? GAME_OVER.NO : GAME_OVER.LOW_AKA;
         // Child 0 of this object is hidden during the semester animation and shown again in
         // NextSemesterAnimFinished.
         transform.GetChild(0).gameObject.SetActive (false);
@@ -700,7 +699,7 @@ public class InGameMenuController : MonoBehaviour
 
     public void ShowEnding() {
         var isPassedStats = GameController.Instance.SaveData.CheckNewSemesterStatsPass();
-        var endGameState = isPassedStats ? GAME_OVER.END_SEMESTER_LV : GAME_OVER.LOW_STAT;
+        var endGameState = isPassedStats ? GAME_OVER.NO : GAME_OVER.LOW_AKA;
         Debug.Log("ending: "+transform.GetChild(0).gameObject.name);
         transform.GetChild(0).gameObject.SetActive (false);
         _nextSemesterAnim.gameObject.SetActive(true);

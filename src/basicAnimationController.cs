@@ -25,7 +25,7 @@ public class basicAnimationController : MonoBehaviour
     }
     public void failedUjian()
     {
-        GAME_OVER gameOverState = GameController.Instance.SaveData.CheckNewSemesterStatsPass() ? GAME_OVER.NONE : GAME_OVER.TO_SCHOOL_END;
+        GAME_OVER gameOverState = GameController.Instance.SaveData.CheckNewSemesterStatsPass() ? GAME_OVER.NO : GAME_OVER.TINGGAL_KELAS;
         GameController.Instance.SaveData.CurrentSaveData.GameOverState = (int)gameOverState;
         igmc.GameOver();
     }

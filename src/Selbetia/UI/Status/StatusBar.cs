@@ -70,7 +70,7 @@ namespace Selbetia.UI.Status
 
         public void SetStatusBar()
         {
-            SetStatusBar();
+            SetStatusBar(GameController.Instance.SaveData.CurrentSaveData.Stats[(int)_statusType]);
         }
 
         private void Awake()
