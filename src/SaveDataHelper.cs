@@ -10,7 +10,7 @@ public class SaveDataHelper : MonoBehaviour {
 	public StatusRequirementData[] RequirementData;
 	public SaveData CurrentSaveData;
 	public StatChange OnStatChanged;
-	protected SaveData _previousSaveData;
+	protected SaveData _previousSaveData = new SaveData();
 	protected string _personInterest;
 
 	[SerializeField]

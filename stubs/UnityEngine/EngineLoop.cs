@@ -95,7 +95,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Log(e.InnerException); }
         }
 
-        internal static void Log(Exception e)
+        public static void Log(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);
