@@ -515,7 +515,10 @@ public class GameController : MonoBehaviour
                 {
                     characterName = "Sohib";
                 }
+				else
+				{
 				characterName = interestName;
+				}
 			}
 
 			string characterNameLower = characterName.ToLower();

@@ -41,6 +41,31 @@ public sealed class Play : IDisposable
 
     public static SaveDataHelper Save => GameController.Instance.SaveData;
 
+    /// <summary>From the start to the main menu, choosing a language when one is given.</summary>
+    public string ToMenu(string language = null)
+    {
+        return Run("wait 3") + (language == null ? "" : Run("tap " + language + "Button")) + Run("wait 12");
+    }
+
+    /// <summary>A new game from a new save, through the register form, with the tutorial skipped.</summary>
+    public string NewGame(string language = "English", int gender = 1)
+    {
+        return ToMenu(language) + Run("tap NewGameButton", "wait 2", "call GameController StateRegister_Register Budi \"SMA 1\" " + gender + " 5", "wait 3", "tap SkipButton", "wait 4");
+    }
+
+    public static SemesterReader Script(string file)
+    {
+        return JsonUtility.FromJson<SemesterReader>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "TXT", file + ".txt")));
+    }
+
+    /// <summary>The row of the event on screen, from the script that the save names.</summary>
+    public static SemesterItem Event()
+    {
+        SaveData data = Save.CurrentSaveData;
+        string file = data.Language + "/" + data.Gender + "_SEMESTER_" + data.Semester;
+        return Script(file).data.First(r => r.EventID == data.CurrentEventID);
+    }
+
     public void Dispose()
     {
         Host.Dispose();
