@@ -93,6 +93,11 @@ public static partial class Scenes
         menu.imgToolTip = (RectTransform)tip.transform;
         menu.txtToolTip = Label(tip, "ToolTipText");
 
+        CheatController cheat = Add<CheatController>(Obj("CheatPanel", hud));
+        Btn(cheat.gameObject, "CheatResetButton", cheat.ResetStats);
+        Btn(cheat.gameObject, "CheatLowButton", cheat.lowStats);
+        Btn(cheat.gameObject, "CheatHighButton", cheat.hiStats);
+
         GameObject pause = Obj("PausePanel", root, false);
         Btn(pause, "ResumeButton", () => animations.Play("Base.UI_InGameMenu_Default"));
         Btn(pause, "SoundOnButton", menu.soundOn);
@@ -147,7 +152,7 @@ public static partial class Scenes
         alertBoxController rateBox = Add<alertBoxController>(rate);
         rateBox.imgPlace = Img(rate, "RateImage");
         rateBox.spriteRateUs = Arts("RATE_1", "RATE_2");
-        Label(rate, "RateTitle", "RATE US");
+        Localized(rate, "RateTitle", "Beri nilai");
         Btn(rate, "RateButton", rateBox.goRate);
         Btn(rate, "NoRateButton", rateBox.noRate);
         Btn(rate, "LaterRateButton", rateBox.laterRate);
@@ -165,7 +170,7 @@ public static partial class Scenes
 
         GameObject iap = Obj("IAPPanel", root, false);
         Set(menu, "_panelIAP", iap);
-        Label(iap, "IAPText", "KESEMPATAN KEDUA / SECOND CHANCE");
+        Localized(iap, "IAPText", "Kesempatan kedua");
         Btn(iap, "BuyButton", menu.lanjutRewardedIAP);
         Btn(iap, "IAPCloseButton", () => menu.setPanelIAP(false));
     }

@@ -28,6 +28,7 @@ public static partial class Scenes
         Btn(main, "MoreGamesButton", menu.openPanelMoreGames);
         menu.btnProfile = Btn(main, "ProfileButton", menu.openPanelProfile);
         menu.btnAchievement = Btn(main, "AchievementButton", menu.showAchievement);
+        menu.btnAchievement.interactable = false;
 
         GameObject panels = Obj("Panels", menu.canvasMain);
         menu.panelLanguage = Obj("PanelLanguage", panels, false);
@@ -37,12 +38,12 @@ public static partial class Scenes
         Btn(menu.panelLanguage, "LanguageCloseButton", menu.closeChangeLanguage);
 
         menu.panelNewGame = Obj("PanelNewGame", panels, false);
-        Label(menu.panelNewGame, "NewGameTitle", "NEW GAME");
+        Localized(menu.panelNewGame, "NewGameTitle", "Permainan baru");
         Btn(menu.panelNewGame, "NewGameStartButton", menu.NewGame);
         Btn(menu.panelNewGame, "NewGameCloseButton", () => menu.panelNewGame.SetActive(false));
 
         menu.panelWarningNew = Obj("PanelWarningNew", panels, false);
-        Label(menu.panelWarningNew, "WarningText", "Mulai baru? / Start over?");
+        Localized(menu.panelWarningNew, "WarningText", "Mulai dari awal?");
         Btn(menu.panelWarningNew, "WarningYesButton", menu.warningNewYes);
         Btn(menu.panelWarningNew, "WarningNoButton", () => menu.panelWarningNew.SetActive(false));
 
@@ -53,22 +54,22 @@ public static partial class Scenes
         Btn(menu.panelStatus, "StatusBackButton", menu.closePanelContinueGame);
 
         menu.panelProfile = Obj("PanelProfile", panels, false);
-        Label(menu.panelProfile, "ProfileTitle", "PROFIL");
+        Localized(menu.panelProfile, "ProfileTitle", "Profil");
         Btn(menu.panelProfile, "ProfileCloseButton", () => menu.panelProfile.SetActive(false));
 
         menu.panelSetting = Obj("PanelSetting", panels, false);
-        Label(menu.panelSetting, "SettingTitle", "SETTING");
+        Localized(menu.panelSetting, "SettingTitle", "Pengaturan");
         Btn(menu.panelSetting, "LanguageButton", menu.openLanguage);
         Btn(menu.panelSetting, "SettingCloseButton", menu.closePanelSetting);
 
         menu.panelCredits = Obj("PanelCredits", panels, false);
         Add<Animator>(menu.panelCredits);
         Add<creditsAnimationController>(menu.panelCredits);
-        Label(menu.panelCredits, "CreditsText", "CREDITS");
+        Localized(menu.panelCredits, "CreditsText", "Kredit");
         Btn(menu.panelCredits, "CreditsCloseButton", menu.closePanelCredits);
 
         menu.panelMoreGames = Obj("PanelMoreGames", panels, false);
-        Label(menu.panelMoreGames, "MoreGamesTitle", "MORE GAMES");
+        Localized(menu.panelMoreGames, "MoreGamesTitle", "Game lainnya");
         Btn(menu.panelMoreGames, "MoreGamesWebButton", () => menu.openWeb("https://play.google.com/store/apps"));
         Btn(menu.panelMoreGames, "MoreGamesCloseButton", menu.closePanelMoreGames);
 
@@ -138,7 +139,7 @@ public static partial class Scenes
         Btn(extras.halBiodataDetail, "BiodataDetailBackButton", extras.openBiodata);
 
         extras.tapToContinue = Obj("TapToContinue", panel, false);
-        Label(extras.tapToContinue, "TapToContinueText", "TAP");
+        Localized(extras.tapToContinue, "TapToContinueText", "Ketuk untuk lanjut");
         GameObject viewer = Obj("CgViewer", panel, false);
         cgextrascontroller cg = Add<cgextrascontroller>(viewer);
         cg.anim = Add<Animator>(viewer);

@@ -24,6 +24,9 @@ public sealed class Play : IDisposable
         Host = new Host(SaveFolder, output);
     }
 
+    /// <summary>Everything printed so far.</summary>
+    public string Printed => output.ToString();
+
     /// <summary>Runs the commands and gives what they printed.</summary>
     public string Run(params string[] commands)
     {

@@ -41,7 +41,7 @@ public class StartTests
             string second = play.Run("wait 3", "wait 12");
             Assert.DoesNotContain("LanguageTitle", second);
             Assert.Contains("[music] test1", second);
-            Assert.Contains("RegisterTitle: PENDAFTARAN", play.Run("tap NewGameButton", "wait 2"));
+            Assert.Contains("RegisterTitle: Registration", play.Run("tap NewGameButton", "wait 2"));
             Assert.Contains("TutorText: Hello Budi, I am your Principal.", play.Run("call GameController StateRegister_Register Budi \"SMA 1\" 1 5", "wait 3"));
             Assert.Contains("TutorText: To win this game", play.Run("tap StartButton"));
             Assert.Contains("TutorText2: Don't forget there will be an exam", play.Run("tap NextButton"));

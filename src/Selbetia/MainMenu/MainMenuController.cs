@@ -279,6 +279,7 @@ namespace Selbetia.MainMenu
             panelLanguage.SetActive(false);
             GameController.Instance.SaveData.CurrentSaveData.Language = language;
             GameController.Instance.SaveData.CurrentSaveData.languageDone = true;
+            GameController.Instance.GetComponent<LocalizationManager>().ChangeLanguage();
             // Saving right away keeps the language prompt from showing again at the next start.
             GameController.Instance.SaveData.Save( );
             StartCoroutine(loadFade());
