@@ -56,6 +56,41 @@ public sealed class Play : IDisposable
         return ToMenu(language) + Run("tap NewGameButton", "wait 2", "call GameController StateRegister_Register Budi \"SMA 1\" " + gender + " 5", "wait 3", "tap SkipButton", "wait 4");
     }
 
+    /// <summary>Answers the event on screen (1 or 2), or goes on from a CG or a narration, and waits for the next.</summary>
+    public string Next(int answer = 1)
+    {
+        string button = GameObject.Find("Answer" + answer + "Button") ? "Answer" + answer + "Button" : GameObject.Find("CgButton") ? "CgButton" : "TextButton";
+        return Run("tap " + button, "wait 4");
+    }
+
+    /// <summary>
+    /// A second start on a saved game of Budi at SMA 1, in English, at the given event of a semester
+    /// with the rows before it played, continued from the main menu.
+    /// </summary>
+    public string ResumeAt(int semester, string eventId, System.Action<SaveData> edit = null, string language = "English")
+    {
+        Save.DefaultStat();
+        Save.DefaultInfo();
+        SaveData data = Save.CurrentSaveData;
+        data.Name = "Budi";
+        data.SchoolName = "SMA 1";
+        data.Language = language;
+        data.languageDone = true;
+        data.Semester = semester;
+        data.CurrentEventID = eventId;
+        var rows = Script(language + "/COWOK_SEMESTER_" + semester).data;
+        data.ClearedEventIds = rows.Take(rows.FindIndex(r => r.EventID == eventId) + 1).Select(r => r.EventID).Where(id => id != "").ToList();
+        edit?.Invoke(data);
+        Save.Save();
+        Restart();
+        return ToMenu() + Run("tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
+    }
+
+    public static void Flags(SaveData data, string name, int value)
+    {
+        for (int i = 0; i < value; i++) data.AddFlag(name);
+    }
+
     public static SemesterReader Script(string file)
     {
         return JsonUtility.FromJson<SemesterReader>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "TXT", file + ".txt")));
