@@ -1,5 +1,6 @@
 // Stand-in for the DOTween library (DG.Tweening): DOFade on an Image fades its alpha over the
-// duration, frame by frame, then runs its OnComplete callback.
+// duration, frame by frame, then runs its OnComplete callback. As in the library, tweens run on their
+// own object, so a target that is hidden meanwhile does not stop them.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,12 +14,22 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
     }
 
+    public class DOTweenComponent : MonoBehaviour { }
+
     public static class ShortcutExtensions
     {
+        static DOTweenComponent driver;
+
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
+            if (driver == null)
+            {
+                var go = new GameObject("[DOTween]");
+                Object.DontDestroyOnLoad(go);
+                driver = go.AddComponent<DOTweenComponent>();
+            }
             var tween = new Tweener();
-            target.StartCoroutine(Fade(target, endValue, duration, tween));
+            driver.StartCoroutine(Fade(target, endValue, duration, tween));
             return tween;
         }
 

@@ -63,11 +63,18 @@ public sealed class Play : IDisposable
         return Run("tap " + button, "wait 4");
     }
 
-    /// <summary>
-    /// A second start on a saved game of Budi at SMA 1, in English, at the given event of a semester
-    /// with the rows before it played, continued from the main menu.
-    /// </summary>
+    /// <summary>A second start on a saved game (see SaveAt), continued from the main menu.</summary>
     public string ResumeAt(int semester, string eventId, System.Action<SaveData> edit = null, string language = "English")
+    {
+        SaveAt(semester, eventId, edit, language);
+        return ToMenu() + Run("tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
+    }
+
+    /// <summary>
+    /// A second start of the program on a saved game of Budi at SMA 1 at the given event of a
+    /// semester, with the rows before it played.
+    /// </summary>
+    public void SaveAt(int semester, string eventId, System.Action<SaveData> edit = null, string language = "English")
     {
         Save.DefaultStat();
         Save.DefaultInfo();
@@ -83,7 +90,6 @@ public sealed class Play : IDisposable
         edit?.Invoke(data);
         Save.Save();
         Restart();
-        return ToMenu() + Run("tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
     }
 
     public static void Flags(SaveData data, string name, int value)
