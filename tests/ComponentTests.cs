@@ -115,4 +115,18 @@ public class ComponentTests
             Assert.Equal("10000000000000000000000111000", Play.Save.CurrentSaveData.achievementList.Substring(0, 29));
         }
     }
+
+    [Fact]
+    public void TextsFollowTheSavedLanguageAndItsChange()
+    {
+        using (var play = new Play())
+        {
+            play.ToMenu("Indonesia");
+            var localization = GameController.Instance.GetComponent<LocalizationManager>();
+            Assert.Contains("SettingTitle: Pengaturan", play.Run("tap SettingButton"));
+            Assert.Equal("", localization.GetText("Tidak ada"));
+            Assert.Contains("SettingTitle: Settings", play.Run("tap LanguageButton", "tap EnglishButton"));
+            Assert.Equal("Settings", localization.GetText("Pengaturan"));
+        }
+    }
 }

@@ -134,4 +134,34 @@ public class SceneTests
             Assert.Equal(0, Play.Save.CurrentSaveData.RandomCount);
         }
     }
+
+    [Fact]
+    public void TheInGameMenuChecksBranchesAndStepsStoryCGsThroughTheRootController()
+    {
+        using (var play = new Play())
+        {
+            play.ResumeAt(2, "1.100000");
+            var menu = Object.FindObjectOfType<InGameMenuController>();
+            SceneBuilder builder = Root.sceneBuilder;
+            builder.LoadScript("Scene/Start");
+            Assert.Equal(1, menu.BranchCheck());
+            Assert.False(menu.TriggerStoryCG(0));
+            builder.LoadScript("Scene/Branch-1-1");
+            Assert.Equal(0, menu.BranchCheck());
+            Assert.True(menu.TriggerStoryCG(0));
+            Assert.False(menu.TriggerStoryCG(1));
+
+            builder.ActivateStoryCG("Scene/Start");
+            builder.NextCG();
+            builder.BuildScene();
+            play.Run("wait 0.1");
+            builder.SwitchToCurrentScene();
+            play.Run("call UI_InGameMenu NextCG", "wait 1");
+            Assert.True(Shown("CG_Date_2"));
+            Assert.False(SceneManager.GetSceneByName("CG_Date_1").IsValid());
+            Assert.True(GameObject.Find("CgDialogPanel"));
+            play.Run("tap CgDialogButton", "wait 1");
+            Assert.True(Shown("BG_Kelas") && Shown("Char_Mita"));
+        }
+    }
 }
