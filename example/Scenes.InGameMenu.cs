@@ -129,16 +129,16 @@ public static partial class Scenes
         Btn(win, "WinMainMenuButton", menu.MainMenu);
         Btn(win, "WinShareButton", menu.share);
 
-        GameObject next = Obj("NextSemesterAnim", root, false);
+        GameObject next = Obj("NextSemesterAnim", Obj("NextSemesterFrame", Obj("Overlay", root)), false);
         Set(menu, "_nextSemesterAnim", Add<Animator>(next));
         Set(Add<NextSemesterMenuListener>(next), "_controller", menu);
+        Add<basicAnimationController>(next).igmc = menu;
         Add<AnimatorDefault>(next).state = "Base.ujianStart";
-        GameObject exam = Obj("ExamPanel", Obj("ExamFrame", next));
+        GameObject exam = Obj("ExamPanel", next);
         panelExamNNextSemesterController examText = Add<panelExamNNextSemesterController>(exam);
         examText.txtUjianDilaksanakan = Label(exam, "ExamText");
         examText.imgWin = Img(exam, "ExamImage");
         examText.imgWinSprite = Arts("EXAM_ID", "EXAM_EN");
-        Add<basicAnimationController>(exam).igmc = menu;
 
         Tutorial(root, menu);
 

@@ -55,6 +55,7 @@ public static partial class Scenes
 
         menu.panelProfile = Obj("PanelProfile", panels, false);
         Localized(menu.panelProfile, "ProfileTitle", "Profil");
+        Btn(menu.panelProfile, "SignOutButton", () => gpsController.Instance.SignOut(signedIn => menu.btnAchievement.interactable = signedIn));
         Btn(menu.panelProfile, "ProfileCloseButton", () => menu.panelProfile.SetActive(false));
 
         menu.panelSetting = Obj("PanelSetting", panels, false);

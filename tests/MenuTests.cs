@@ -120,11 +120,16 @@ public class MenuTests
     {
         using (var play = new Play())
         {
-            play.Run("wait 3", "tap EnglishButton", "wait 2");
+            play.SaveAt(2, "1.100000");
+            play.Run("wait 3");
             Assert.False(GameObject.Find("AchievementButton"));
             Assert.Contains("[play games] signed in", play.Run("wait 10"));
             Assert.True(GameObject.Find("AchievementButton").GetComponent<Button>().interactable);
             Assert.Contains("[play games] achievements: ", play.Run("tap AchievementButton"));
+            Assert.Contains("[play games] signed out", play.Run("tap ProfileButton", "wait 2", "tap SignOutButton"));
+            Assert.False(GameObject.Find("AchievementButton").GetComponent<Button>().interactable);
+            Assert.Equal(2, Play.Save.CurrentSaveData.isLogin);
+            play.Run("tap ProfileCloseButton");
 
             Assert.Contains("SettingTitle: Settings", play.Run("tap SettingButton"));
             play.Run("tap SettingCloseButton");
