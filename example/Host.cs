@@ -147,7 +147,7 @@ public class Host
         foreach (var (prefix, delay, action) in Scenes.AnimationEvents)
             if (clip.StartsWith(prefix))
             {
-                After(animator, delay, () => action(this, animator));
+                After(animator, delay, () => action(animator));
                 return;
             }
     }
@@ -184,7 +184,7 @@ public class Host
     void OnQuit() { Quit = true; }
 
     /// <summary>An animation event of animator, seconds of game time from now; a new one replaces it.</summary>
-    public void After(Animator animator, float seconds, Action action) { pending[animator] = (clock + seconds, action); }
+    void After(Animator animator, float seconds, Action action) { pending[animator] = (clock + seconds, action); }
 
     public void Dispose()
     {

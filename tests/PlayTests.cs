@@ -83,6 +83,7 @@ public class PlayTests
             Assert.Contains("[anim] NextSemesterAnim: Base.ujianStart", shown);
             Assert.Contains(exam, shown);
             Assert.Contains(after, shown + play.Run("wait 5"));
+            Assert.Equal(aka < 60, (bool)GameObject.Find("NextSemesterAnim"));
             Assert.Equal(aka >= 60 ? 0 : (int)GAME_OVER.TINGGAL_KELAS, Play.Save.CurrentSaveData.GameOverState);
         }
     }
