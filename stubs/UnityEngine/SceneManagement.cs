@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public float progress => isDone ? 1f : 0f;
     }
 }
 
