@@ -199,6 +199,29 @@ public class PlayTests
         }
     }
 
+    [Fact]
+    public void ASecondChanceBoughtWhenTheStoreSaysPaidGoesOn()
+    {
+        using (var play = new Play())
+        {
+            play.ResumeAt(1, "6.100000", d => d.lastOpenAds = DateTime.Now.ToShortDateString());
+            play.Next(1);
+            UnityEngine.Purchasing.UnityPurchasing.StandInAnswersPaid = true;
+            try
+            {
+                play.Run("tap SecondChanceButton");
+                Assert.Contains("[store] purchase of second_chance: paid", play.Run("tap BuyButton", "wait 4"));
+                Assert.Equal(new[] { 75, 50, 50, 50, 50 }, Play.Save.CurrentSaveData.Stats);
+                Assert.Equal(0, Play.Save.CurrentSaveData.GameOverState);
+                Assert.False(GameObject.Find("IAPPanel") || GameObject.Find("GameOverPanel"));
+            }
+            finally
+            {
+                UnityEngine.Purchasing.UnityPurchasing.StandInAnswersPaid = false;
+            }
+        }
+    }
+
     [Theory]
     [InlineData(7, "Question: Graduation day. Someone is waiting for you.", "WinText: You graduated together with Mita.")]
     [InlineData(0, "Question: We graduated, bro! Still single, but free!", "WinText: You graduated on your own.\\nYour school days still count.")]
