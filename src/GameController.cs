@@ -515,10 +515,10 @@ public class GameController : MonoBehaviour
                 {
                     characterName = "Sohib";
                 }
-				else
-				{
-				characterName = interestName;
-				}
+                else
+                {
+                    characterName = interestName;
+                }
 			}
 
 			string characterNameLower = characterName.ToLower();

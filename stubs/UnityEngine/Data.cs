@@ -37,7 +37,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static Dictionary<string, string> files;
 
-        public static string root => Path.Combine(AppContext.BaseDirectory, "Resources");
+        static string root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static string Find(string path)
         {
@@ -84,7 +84,6 @@ namespace UnityEngine
     {
         static readonly TimeSpan timeout = TimeSpan.FromSeconds(10);
 
-        public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
@@ -93,7 +92,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 if (url.StartsWith("http://") || url.StartsWith("https://")) Get(url);
