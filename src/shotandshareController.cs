@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class shotandshareController : genericSingletonClass<shotandshareController>
 {
-    const string screenshotName = "selbetia_share.png";
+    const string screenshotName = "share.png";
 
     public void ShareScreenshotWithText(string text)
     {

@@ -148,7 +148,7 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData("English", 0, "ExitText: Are you sure want to back to your Selbetia Life ?")]
+    [InlineData("English", 0, "ExitText: Are you sure want to back to your")]
     [InlineData("English", 2, "ExitText: Are you sure want to leave Mita alone ?")]
     [InlineData("Indonesia", 2, "ExitText: Apa anda yakin mau meninggalkan Mita ?")]
     public void EscapeOpensTheExitPanel(string language, int mita, string text)

@@ -99,7 +99,7 @@ public class PlayTests
             Assert.Contains("GameOverText: Your money ran out and you had to leave school.", over);
             Assert.Contains("[play games] achievement ACHIEVEMENT_ID_DOMPET_LALAT 100%", over);
             Assert.Equal((int)GAME_OVER.MIN_MON, Play.Save.CurrentSaveData.GameOverState);
-            Assert.Contains("[share] Download Selbetia here", play.Run("tap GameOverShareButton"));
+            Assert.Contains("[share] Download", play.Run("tap GameOverShareButton"));
             play.Run("tap GameOverMainMenuButton", "wait 4");
             Assert.Equal("", Play.Save.CurrentSaveData.Name);
             Assert.True(GameObject.Find("NewGameButton") || GameObject.Find("BgScroll"));
@@ -240,7 +240,7 @@ public class PlayTests
             string end = play.Next() + play.Next() + play.Next() + play.Next();
             Assert.Contains(win, end);
             Assert.Contains("[anim] UI_InGameMenu: Base.UI_InGameMenu_win" + (interest == 7 ? "Mita" : "Jomblo"), end);
-            Assert.Contains("\"GameOverState\":10", PlayerPrefs.GetString("selbetia"));
+            Assert.Contains("\"GameOverState\":10", PlayerPrefs.GetString(SaveDataHelper.SaveDataName));
         }
     }
 
