@@ -66,25 +66,53 @@ public class PlayTests
             string[] block = { "Surprise maths quiz!", "Welcome to orientation week at SMA 1. Study hard!", "A shiny new phone is on sale. Buy it?" };
             string played = play.Next(1) + play.Next(2) + play.Next(2) + play.Next(2);
             Assert.All(block, q => Assert.Single(played.Split('\n'), l => l == "Question: " + q));
-            Assert.EndsWith("Question: The first exams are over. Semester 1 ends.", played.Split('\n').Last(l => l.StartsWith("Question: ")));
+            Assert.EndsWith("Question: A normal day of lessons. The new timetable takes some getting used to.", played.Split('\n').Last(l => l.StartsWith("Question: ")));
+        }
+    }
+
+    /// <summary>
+    /// Semester 1 from a new game, by first answers but declining the phone, or by second answers:
+    /// the answer on day 52 opens the exam alert, and the one on day 60 plays the exam.
+    /// </summary>
+    [Theory]
+    [InlineData("English", 1, 1, "Day", "AlertUjianText: Warning\\nExam will be held")]
+    [InlineData("Indonesia", 2, 2, "Hari", "AlertUjianText: Peringatan\\nUjian akan diadakan")]
+    public void SemesterOneRunsItsSixtyDaysToTheExam(string language, int gender, int answer, string day, string alert)
+    {
+        using (var play = new Play())
+        {
+            play.NewGame(language, gender);
+            string played = "";
+            for (int i = 0; i < 100 && Play.Save.CurrentSaveData.Semester == 1; i++)
+            {
+                int today = Play.Save.CurrentSaveData.Day;
+                string shown = play.Next(Play.Event().EventID == "6.100000" ? 2 : answer);
+                Assert.Equal(today == 52, shown.Contains(alert));
+                if (today == 52) play.Run("tap AlertUjianCloseButton");
+                played += shown;
+            }
+            Assert.Contains("DaysText: " + day + " 60", played);
+            Assert.Contains("[anim] NextSemesterAnim: Base.ujianStart", played);
+            Assert.Contains("SemesterText: Semester 2", play.Run("wait 5"));
+            Assert.Equal(0, Play.Save.CurrentSaveData.GameOverState);
         }
     }
 
     [Theory]
-    [InlineData("English", 70, "ExamText: EXAM IS COMMENCING...", "Question: Semester 2 begins. The trees at SMA 1 are blooming.")]
-    [InlineData("Indonesia", 70, "ExamText: UJIAN SEDANG DILAKSANAKAN...", "SemesterText: Semester 2")]
+    [InlineData("English", 80, "ExamText: EXAM IS COMMENCING...", "Question: Semester 2 begins. The trees at SMA 1 are blooming.")]
+    [InlineData("Indonesia", 80, "ExamText: UJIAN SEDANG DILAKSANAKAN...", "SemesterText: Semester 2")]
     [InlineData("English", 50, "ExamText: EXAM IS COMMENCING...", "GameOverText: You failed the exam and must repeat the year.")]
     public void TheSemestersEndPlaysTheExam(string language, int aka, string exam, string after)
     {
         using (var play = new Play())
         {
-            play.ResumeAt(1, "7.100000", d => d.Stats[(int)EStatusType.Aka] = aka, language);
+            play.ResumeAt(1, "60.100000", d => { d.Day = 60; d.Stats[(int)EStatusType.Aka] = aka; }, language);
             string shown = play.Next();
             Assert.Contains("[anim] NextSemesterAnim: Base.ujianStart", shown);
             Assert.Contains(exam, shown);
             Assert.Contains(after, shown + play.Run("wait 5"));
-            Assert.Equal(aka < 60, (bool)GameObject.Find("NextSemesterAnim"));
-            Assert.Equal(aka >= 60 ? 0 : (int)GAME_OVER.TINGGAL_KELAS, Play.Save.CurrentSaveData.GameOverState);
+            Assert.Equal(aka < 75, (bool)GameObject.Find("NextSemesterAnim"));
+            Assert.Equal(aka >= 75 ? 0 : (int)GAME_OVER.TINGGAL_KELAS, Play.Save.CurrentSaveData.GameOverState);
         }
     }
 
