@@ -8,6 +8,7 @@ using System;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using System.Text;
+using System.Globalization;
 using Selbetia.UI.Status;
 using Assets.SimpleAndroidNotifications;
 
@@ -341,7 +342,7 @@ public class GameController : MonoBehaviour
             {
                 // Key is "<semester>/<event ID>/<answer 1 or 2>", with trailing zeros dropped by
                 // G29. Example: semester 2, event "3.400000" and num 0 give "2/3.4/1".
-                gpsController.Instance.checkAchievement(this.SaveData.CurrentSaveData.Semester + "/" + decimal.Parse(gameplay_activeEvent.EventID).ToString("G29") + "/" + (num + 1));
+                gpsController.Instance.checkAchievement(this.SaveData.CurrentSaveData.Semester + "/" + decimal.Parse(gameplay_activeEvent.EventID, CultureInfo.InvariantCulture).ToString("G29", CultureInfo.InvariantCulture) + "/" + (num + 1));
                 // Narration has the literal text "null" in both answers, and its continue button
                 // maps to answer 0.
                 if (ui_controller.textButton.IsActive() && gameplay_activeEvent.Answer_1 == "null" && gameplay_activeEvent.Answer_2 == "null")
@@ -544,6 +545,8 @@ public class GameController : MonoBehaviour
 				removeMeshRendererAll(_chara);
 				removeMeshRendererAll(_charaTemp);
                 Debug.Log(characterName+" not found");
+                // The renderers are cleared, so the next character's textures are applied again.
+                characterNameLower = string.Empty;
 			}
             // StateGameplay_LoadCG sets this to "cg" and StateMainMenu_LoadGame sets it to
             // "loadgame". The next call then re-applies textures, unless a list ID equals one of
@@ -554,6 +557,7 @@ public class GameController : MonoBehaviour
 		{
 			removeMeshRendererAll(_chara);
 			removeMeshRendererAll(_charaTemp);
+			lastCharacterName = string.Empty;
 		}
 	}
 
@@ -1116,9 +1120,11 @@ public class GameController : MonoBehaviour
                 }
 
                 // All pooled rows are recorded as finished and removed from the data now, even
-                // unplayed ones. They stay reachable through gameplay_randomEvent.
+                // unplayed ones. They stay reachable through gameplay_randomEvent, which is saved
+                // too, so a resume rebuilds the pool.
                 this.SaveData.UpdateCurrentEvent(gameplay_activeEvent.EventID);
                 this.SaveData.AddFinishedEvent(selects);
+                this.SaveData.SetUnfinishedRandomEvent(gameplay_randomEvent);
             }
             else
             {
@@ -1441,7 +1447,7 @@ public class GameController : MonoBehaviour
         ui_controller.textButton.gameObject.SetActive(true);
         tempText = gameplay_activeEvent.Question.Replace("[namaplayer]", this.SaveData.CurrentSaveData.Name).Replace("[namasekolah]", this.SaveData.CurrentSaveData.SchoolName);
         // Key for showing the event uses answer part 0, e.g. "2/3.4/0".
-        gpsController.Instance.checkAchievement(this.SaveData.CurrentSaveData.Semester+"/"+ decimal.Parse(gameplay_activeEvent.EventID).ToString("G29") + "/0");
+        gpsController.Instance.checkAchievement(this.SaveData.CurrentSaveData.Semester+"/"+ decimal.Parse(gameplay_activeEvent.EventID, CultureInfo.InvariantCulture).ToString("G29", CultureInfo.InvariantCulture) + "/0");
 
 			if (gameplay_activeEvent.CG == "Lena_4_End" && gameplay_activeEvent.EventID == "1.400000" && !ui_controller.lenaParticle.gameObject.activeSelf) {
 				ui_controller.lenaParticle.gameObject.SetActive (true);

@@ -22,11 +22,10 @@ public class LoadingController : MonoBehaviour
 	};
 
 	/// <summary>
-	/// Picks a new tip each time the loading screen is enabled. With six tips, a Random.value of
-	/// 0.5 gives index FloorToInt(3.0) = 3.
+	/// Picks a new tip each time the loading screen is enabled, any of them alike.
 	/// </summary>
 	public void OnEnable()
 	{
-		txtTips.text = tips[(Mathf.FloorToInt(UnityEngine.Random.value * tips.Count()))];
+		txtTips.text = tips[UnityEngine.Random.Range(0, tips.Count())];
 	}
 }

@@ -76,11 +76,8 @@ public class SaveDataHelper : MonoBehaviour {
 
 	public void SetStat(EStatusType type, int value)
 	{
-		if (value != 0)
-		{
-			CurrentSaveData.Stats[(int)type] = value;
-			StatChanged(type);
-		}
+		CurrentSaveData.Stats[(int)type] = value;
+		StatChanged(type);
 	}
 
 	public GAME_OVER CheckStatsPass()

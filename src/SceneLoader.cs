@@ -40,8 +40,11 @@ public class SceneLoader : MonoBehaviour
     #region Public Methods
     public void LoadScene(string sceneName)
     {
-        // The argument is a scene path as listed in the build settings; an unknown path gives -1.
+        // The argument is a scene path as listed in the build settings; an unknown path gives -1,
+        // which has no scene to load.
         int buildIndex = SceneUtility.GetBuildIndexByScenePath(sceneName);
+        if (buildIndex < 0)
+            return;
         LoadScene(buildIndex);
     }
 
@@ -231,8 +234,8 @@ public class SceneLoader : MonoBehaviour
         int handleIndex = SceneLoaderHandle.GetHandleIndex(sceneLoaderHandles, buildIndex);
         if (handleIndex > -1)
         {
-            // Handle in use. Refresh state.
-            sceneLoaderHandles[handleIndex].nextState = SceneState.Loading;
+            // Handle in use. Refresh state; a handle still loading goes on to Loaded.
+            sceneLoaderHandles[handleIndex].nextState = sceneLoaderHandles[handleIndex].state == SceneState.Loading ? SceneState.Loaded : SceneState.Loading;
             return;
         }
 
@@ -257,8 +260,8 @@ public class SceneLoader : MonoBehaviour
         int handleIndex = SceneLoaderHandle.GetHandleIndex(sceneLoaderHandles, buildIndex);
         if (handleIndex > -1)
         {
-            // Handle in use. Refresh state.
-            sceneLoaderHandles[handleIndex].nextState = SceneState.Unloading;
+            // Handle in use. Refresh state; a handle already unloading goes on to Unloaded.
+            sceneLoaderHandles[handleIndex].nextState = sceneLoaderHandles[handleIndex].state == SceneState.Unloading ? SceneState.Unloaded : SceneState.Unloading;
         }
     }
 

@@ -14,7 +14,7 @@ public class alertBoxController : MonoBehaviour
 	{
 		if (spriteRateUs.Length > 0)
 		{
-			imgPlace.sprite = spriteRateUs[Mathf.FloorToInt(UnityEngine.Random.value * ((float)spriteRateUs.Length))];
+			imgPlace.sprite = spriteRateUs[UnityEngine.Random.Range(0, spriteRateUs.Length)];
 		}
 	}
 

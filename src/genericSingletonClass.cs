@@ -25,12 +25,12 @@ public class genericSingletonClass<T> : MonoBehaviour where T : Component
     }
 
     /// <summary>
-    /// The first instance survives scene loads. Later duplicates destroy their GameObject, yet
-    /// afterAwake still runs on them.
+    /// The first instance survives scene loads, also when Instance found it before this Awake.
+    /// Later duplicates destroy their GameObject, yet afterAwake still runs on them.
     /// </summary>
     public virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this as T;
             DontDestroyOnLoad (gameObject);

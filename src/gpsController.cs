@@ -105,7 +105,7 @@ public class gpsController : genericSingletonClass<gpsController>
     }
     /// <summary>
     /// Sends 100 percent progress, which unlocks the achievement in one step. While signed out
-    /// nothing is sent, yet checkAchievement still flags it as done.
+    /// nothing is sent, and checkAchievement keeps it unflagged.
     /// </summary>
     public void UnlockAchievement(string achId)
     {
@@ -695,8 +695,10 @@ public class gpsController : genericSingletonClass<gpsController>
                 break;
         }
 
-        // Written back and saved after every call, even when no flag changed.
-        GameController.Instance.SaveData.CurrentSaveData.achievementList = ach;
+        // Written back only while signed in, so what was reached signed out is reported later.
+        // Saved after every call, even when no flag changed.
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
+            GameController.Instance.SaveData.CurrentSaveData.achievementList = ach;
         GameController.Instance.SaveData.Save();
 
     }

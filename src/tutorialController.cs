@@ -56,8 +56,7 @@ public class tutorialController : MonoBehaviour
 
     public void startTutorialButton()
     {
-        // Start and Repeat both return to state 0, which brings back the greeting with Skip and
-        // Start.
+        // Repeat returns to state 0, which brings back the greeting with Skip and Start.
         currentState = 0;
         checkState();
     }

@@ -103,6 +103,8 @@ public class ComponentTests
         {
             Play.Save.DefaultInfo();
             gpsController.Instance.startGPS();
+            gpsController.Instance.SignOut(signedIn => Assert.False(signedIn));
+            gpsController.Instance.checkAchievement("1/5/0");
             gpsController.Instance.SignIn(signedIn => Assert.True(signedIn));
             gpsController.Instance.checkAchievement("1/5/0");
             gpsController.Instance.checkAchievement("1/5/0");
@@ -113,6 +115,25 @@ public class ComponentTests
             Assert.Equal(1, Count(printed, "ACHIEVEMENT_ID_JOMBLO_EXPERT"));
             Assert.Equal(0, Count(printed, "ACHIEVEMENT_ID_JOMBLO_DEWA"));
             Assert.Equal("10000000000000000000000111000", Play.Save.CurrentSaveData.achievementList.Substring(0, 29));
+        }
+    }
+
+    [Fact]
+    public void ASingletonInASceneKeepsItsObjectWhenAnEarlierAwakeLooksItUp()
+    {
+        using (var play = new Play())
+        {
+            EventManager manager = null;
+            SceneManager.Register("Singleton", () =>
+            {
+                new GameObject("Bars").AddComponent<Selbetia.UI.Status.StatusBarController>();
+                manager = new GameObject("EventManager").AddComponent<EventManager>();
+            });
+            SceneManager.LoadSceneAsync("Singleton", LoadSceneMode.Additive);
+            play.Host.Frame();
+            play.Host.Frame();
+            Assert.True(manager);
+            Assert.Same(manager, EventManager.Instance);
         }
     }
 

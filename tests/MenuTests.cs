@@ -16,6 +16,9 @@ public class MenuTests
             Assert.Contains("! ContinueButton is not interactable", play.ToMenu("English") + play.Run("tap ContinueButton"));
             play.SaveAt(3, "4.100000", d => { d.Day = 7; d.Stats[(int)EStatusType.Soc] = 64; });
             Assert.Contains("Value_Soc: 64", play.ToMenu() + play.Run("tap ContinueButton", "wait 2"));
+            Play.Save.CurrentSaveData.Stats[(int)EStatusType.Soc] = 70;
+            GameObject.Find("Bar_Soc").GetComponent<StatusBar>().SetStatusBar();
+            Assert.Equal("70", GameObject.Find("Value_Soc").GetComponent<TMPro.TMP_Text>().text);
             string resumed = play.Run("tap ContinueGameButton", "wait 5");
             Assert.Contains("DaysText: Day 7", resumed);
             Assert.Contains("SemesterText: Semester 3", resumed);

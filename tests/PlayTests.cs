@@ -70,6 +70,53 @@ public class PlayTests
         }
     }
 
+    [Fact]
+    public void AFreshSemestersRandomBlockOutlivesAQuitBeforeItsFirstAnswer()
+    {
+        using (var play = new Play())
+        {
+            play.ResumeAt(4, "1.100000", d => { d.CurrentEventID = ""; d.ClearedEventIds.Clear(); });
+            string first = Play.Save.CurrentSaveData.CurrentEventID;
+            play.Restart();
+            play.Run("wait 3", "wait 12", "tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
+            Assert.Equal(first, Play.Save.CurrentSaveData.CurrentEventID);
+            var played = Enumerable.Range(0, 2).Select(i => { play.Next(); return Play.Save.CurrentSaveData.CurrentEventID; });
+            Assert.Contains(first == "1.100000" ? "2.100000" : "1.100000", played.ToList());
+        }
+    }
+
+    [Fact]
+    public void ACharacterShowsAgainAfterAnEventWithoutOne()
+    {
+        using (var play = new Play(2))
+        {
+            play.ResumeAt(3, "2.100000", d => { Play.Flags(d, "Mita", 2); Play.Flags(d, "Interest_Mita", 2); });
+            play.Next();
+            Assert.Null(GameController.Instance._chara[0].material.mainTexture);
+            play.Next(2);
+            Assert.Equal("MITA_BODY", GameController.Instance._chara[0].material.mainTexture?.name);
+        }
+    }
+
+    [Fact]
+    public void AnEventsAchievementKeyReadsItsIdWhateverTheDevicesCulture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            using (var play = new Play())
+            {
+                play.ResumeAt(1, "3.100000", d => Play.Flags(d, "Mita", 1));
+                Assert.Contains("[play games] achievement ACHIEVEMENT_ID_MOS 100%", play.Next(1) + play.Next(2) + play.Next(2));
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     /// <summary>
     /// Semester 1 from a new game, by first answers but declining the phone, or by second answers:
     /// the answer on day 52 opens the exam alert, and the one on day 60 plays the exam.
@@ -102,17 +149,19 @@ public class PlayTests
     [InlineData("English", 80, "ExamText: EXAM IS COMMENCING...", "Question: Semester 2 begins. The trees at SMA 1 are blooming.")]
     [InlineData("Indonesia", 80, "ExamText: UJIAN SEDANG DILAKSANAKAN...", "SemesterText: Semester 2")]
     [InlineData("English", 50, "ExamText: EXAM IS COMMENCING...", "GameOverText: You failed the exam and must repeat the year.")]
-    public void TheSemestersEndPlaysTheExam(string language, int aka, string exam, string after)
+    [InlineData("English", 50, "ExamText: EXAM IS COMMENCING...", "GameOverText: You failed the exam and must repeat the year.", 6)]
+    public void TheSemestersEndPlaysTheExam(string language, int aka, string exam, string after, int semester = 1)
     {
         using (var play = new Play())
         {
-            play.ResumeAt(1, "60.100000", d => { d.Day = 60; d.Stats[(int)EStatusType.Aka] = aka; }, language);
+            play.ResumeAt(semester, semester == 1 ? "60.100000" : "4.100000", d => { d.Day = 60; d.Stats[(int)EStatusType.Aka] = aka; }, language);
             string shown = play.Next();
             Assert.Contains("[anim] NextSemesterAnim: Base.ujianStart", shown);
             Assert.Contains(exam, shown);
             Assert.Contains(after, shown + play.Run("wait 5"));
             Assert.Equal(aka < 75, (bool)GameObject.Find("NextSemesterAnim"));
             Assert.Equal(aka >= 75 ? 0 : (int)GAME_OVER.TINGGAL_KELAS, Play.Save.CurrentSaveData.GameOverState);
+            Assert.Equal(0, Play.Save.CurrentSaveData.countEndGame);
         }
     }
 

@@ -25,6 +25,9 @@ public class SceneTests
         using (var play = new Play())
         {
             SceneLoader loader = Root.sceneLoader;
+            loader.LoadScene("BG_None");
+            Assert.False(loader.IsAnySceneInState(SceneState.Loading));
+            loader.LoadScene("BG_Kelas");
             loader.LoadScene("BG_Kelas");
             Assert.True(loader.IsAnySceneInState(SceneState.Loading));
             Frames(play, 2);
@@ -37,6 +40,8 @@ public class SceneTests
             Assert.True(loader.IsAnySceneInState(SceneState.Active));
             Assert.True(Shown("BG_Kelas"));
 
+            loader.UnloadScene("BG_Kelas");
+            Frames(play, 1);
             loader.UnloadScene("BG_Kelas");
             Frames(play, 3);
             Assert.False(loader.IsSceneLoaded("BG_Kelas"));

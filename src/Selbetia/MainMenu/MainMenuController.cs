@@ -170,10 +170,10 @@ namespace Selbetia.MainMenu
         /// </summary>
         void OnMouseDown()
         {
-            // The scrollingBg coroutine is not stopped here, so endScroll runs a second time when
-            // that coroutine reaches y = 10.
+            // The scroll coroutines are stopped first, so endScroll runs only once.
             if (!GameController.Instance.justOpen)
             {
+                StopAllCoroutines();
                 endScroll();
                 boxColl.enabled = false;
             }
