@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -78,7 +79,8 @@ public class PlayTests
             play.ResumeAt(4, "1.100000", d => { d.CurrentEventID = ""; d.ClearedEventIds.Clear(); });
             string first = Play.Save.CurrentSaveData.CurrentEventID;
             play.Restart();
-            play.Run("wait 3", "wait 12", "tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
+            play.ToMenu();
+            play.Run("tap ContinueButton", "wait 2", "tap ContinueGameButton", "wait 5");
             Assert.Equal(first, Play.Save.CurrentSaveData.CurrentEventID);
             var played = Enumerable.Range(0, 2).Select(i => { play.Next(); return Play.Save.CurrentSaveData.CurrentEventID; });
             Assert.Contains(first == "1.100000" ? "2.100000" : "1.100000", played.ToList());
@@ -101,8 +103,8 @@ public class PlayTests
     [Fact]
     public void AnEventsAchievementKeyReadsItsIdWhateverTheDevicesCulture()
     {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
             using (var play = new Play())
@@ -113,7 +115,7 @@ public class PlayTests
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
         }
     }
 
