@@ -335,12 +335,12 @@ public class SaveDataHelper : MonoBehaviour {
 	public bool checkIsWarningStat()
 	{
 		bool result = false;
-		// Aoi warns only when low. The other stats warn at 20 or below and at 80 or above.
-		result = CurrentSaveData.Stats [(int)EStatusType.Aoi] <= 20 ? true : result;
+		// Mod warns only when low. The other stats warn at 20 or below and at 80 or above.
+		result = CurrentSaveData.Stats [(int)EStatusType.Mod] <= 20 ? true : result;
 		result = CurrentSaveData.Stats [(int)EStatusType.Aka] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Aka] >= 80 ? true : result;
-		result = CurrentSaveData.Stats [(int)EStatusType.Ki] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Ki] >= 80 ? true : result;
-		result = CurrentSaveData.Stats [(int)EStatusType.Mo] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Mo] >= 80 ? true : result;
-		result = CurrentSaveData.Stats [(int)EStatusType.Shi] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Shi] >= 80 ? true : result;
+		result = CurrentSaveData.Stats [(int)EStatusType.Kes] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Kes] >= 80 ? true : result;
+		result = CurrentSaveData.Stats [(int)EStatusType.Mon] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Mon] >= 80 ? true : result;
+		result = CurrentSaveData.Stats [(int)EStatusType.Soc] <= 20 || CurrentSaveData.Stats [(int)EStatusType.Soc] >= 80 ? true : result;
 		return result;
 	}
 

@@ -1,8 +1,7 @@
 namespace Selbetia.UI.Status
 {
     /// <summary>
-    /// The five stats; a value is the index of that stat in SaveData.Stats. Aoi, Ki, Mo and Shi are
-    /// other names for Mod, Kes, Mon and Soc.
+    /// The five stats; a value is the index of that stat in SaveData.Stats.
     /// </summary>
     public enum EStatusType
     {
@@ -10,11 +9,6 @@ namespace Selbetia.UI.Status
         Kes = 1,
         Mod = 2,
         Mon = 3,
-        Soc = 4,
-
-        Aoi = Mod,
-        Ki = Kes,
-        Mo = Mon,
-        Shi = Soc
+        Soc = 4
     }
 }
