@@ -491,7 +491,7 @@ public class GameController : MonoBehaviour
     Dictionary<string, AssetList> dictionary_Character = new Dictionary<string, AssetList>();
 	public bool firstTimeBufferImg = false;
     Dictionary<string, Texture[]> dictionary_CharacterTexture = new Dictionary<string, Texture[]>();
-    string cachedTrigger = "Reset";
+    string cachedTrigger = Constants.CG_IDLE_TRIGGER_NAME;
     string testLastCG = string.Empty;
     string lastCharacterName = string.Empty;
     bool flagTempToColor = true;
@@ -505,16 +505,16 @@ public class GameController : MonoBehaviour
 		if (characterName != null)
 		{
 			// "Gebetan" is replaced by the current person of interest from the save data.
-			if (characterName == "Gebetan")
+			if (characterName == Constants.PERSON_INTEREST_PARSE_NAME)
 			{
                 string interestName = Instance.SaveData.GetPersonInterest();
-                if(interestName == "Kanca")
+                if(interestName == Constants.BEST_MALE_FRIEND_NAME)
                 {
-                    characterName = "Sohib";
+                    characterName = Constants.BEST_MALE_FRIEND_AVATAR;
                 }
-                else if(interestName == "Sohib")
+                else if(interestName == Constants.BEST_FEMALE_FRIEND_NAME)
                 {
-                    characterName = "Sohib";
+                    characterName = Constants.BEST_FEMALE_FRIEND_AVATAR;
                 }
                 else
                 {
@@ -724,13 +724,13 @@ public class GameController : MonoBehaviour
         string faceName = gameplay_activeEvent.Face;
         string chara = gameplay_activeEvent.Character;
 
-        if (chara == "Gebetan")
+        if (chara == Constants.PERSON_INTEREST_PARSE_NAME)
         {
             chara = Instance.SaveData.GetPersonInterest();
             // A Gebetan resolving to anyone but Sohib or Kanca always uses the Normal face.
-            if (chara != "Sohib" && chara != "Kanca")
+            if (chara != Constants.BEST_FEMALE_FRIEND_NAME && chara != Constants.BEST_MALE_FRIEND_NAME)
             {
-                faceName = "Normal";
+                faceName = Constants.PERSON_INTEREST_DEFAULT_EXPRESSION;
             }
         }
             if (faceName != null && faceName != string.Empty && gameplay_activeEvent.Background != "Chat_-_Chatroom")
@@ -753,10 +753,10 @@ public class GameController : MonoBehaviour
 
     void StateGameplay_LoadBGM()
     {
-        // Events without BGM fall back to track "6".
+        // Events without BGM fall back to DEFAULT_BGM.
         if (string.IsNullOrEmpty(gameplay_activeEvent.BGM))
         {
-            SoundManager.PlayBackgroundMusic("6", true, true);
+            SoundManager.PlayBackgroundMusic(Constants.DEFAULT_BGM, true, true);
         }
         else
         {
@@ -775,8 +775,8 @@ public class GameController : MonoBehaviour
         openGalleryCG(cgName);
         if (cgName == null)
         {
-            _cgAnimator.SetTrigger("Reset");
-            cachedTrigger = "Reset";
+            _cgAnimator.SetTrigger(Constants.CG_IDLE_TRIGGER_NAME);
+            cachedTrigger = Constants.CG_IDLE_TRIGGER_NAME;
             ui_controller.SetStatPanelActive(true);
         }
         else{
@@ -1237,7 +1237,7 @@ public class GameController : MonoBehaviour
             string[] interests = gameplay_activeEvent.Interest.Split('|');
             // Interest holds one name per answer, split by '|'. Example: "A|B" with answerIndex 1
             // adds the flag "Interest_B". Fewer parts than answers would throw.
-            this.SaveData.CurrentSaveData.AddFlag("Interest_" + interests[answerIndex]);
+            this.SaveData.CurrentSaveData.AddFlag(Constants.IN_LOVE_FLAG + "_" + interests[answerIndex]);
         }
 
         int previousEventDay = Gameplay_GetDay(gameplay_activeEvent.EventID);
@@ -1445,7 +1445,7 @@ public class GameController : MonoBehaviour
     void Gameplay_SetAnswer()
     {
         ui_controller.textButton.gameObject.SetActive(true);
-        tempText = gameplay_activeEvent.Question.Replace("[namaplayer]", this.SaveData.CurrentSaveData.Name).Replace("[namasekolah]", this.SaveData.CurrentSaveData.SchoolName);
+        tempText = gameplay_activeEvent.Question.Replace(Constants.REPLACED_NAME_WORD, this.SaveData.CurrentSaveData.Name).Replace(Constants.REPLACED_SCHOOL_NAME_WORD, this.SaveData.CurrentSaveData.SchoolName);
         // Key for showing the event uses answer part 0, e.g. "2/3.4/0".
         gpsController.Instance.checkAchievement(this.SaveData.CurrentSaveData.Semester+"/"+ decimal.Parse(gameplay_activeEvent.EventID, CultureInfo.InvariantCulture).ToString("G29", CultureInfo.InvariantCulture) + "/0");
 
@@ -1474,8 +1474,8 @@ public class GameController : MonoBehaviour
                 ui_controller.answer1.transform.parent.gameObject.SetActive(true);
                 ui_controller.answer2.transform.parent.gameObject.SetActive(true);
 
-                ui_controller.answer1.text = gameplay_activeEvent.Answer_1.Replace("[namaplayer]", this.SaveData.CurrentSaveData.Name).Replace("[namasekolah]", this.SaveData.CurrentSaveData.SchoolName);
-                ui_controller.answer2.text = gameplay_activeEvent.Answer_2.Replace("[namaplayer]", this.SaveData.CurrentSaveData.Name).Replace("[namasekolah]", this.SaveData.CurrentSaveData.SchoolName);
+                ui_controller.answer1.text = gameplay_activeEvent.Answer_1.Replace(Constants.REPLACED_NAME_WORD, this.SaveData.CurrentSaveData.Name).Replace(Constants.REPLACED_SCHOOL_NAME_WORD, this.SaveData.CurrentSaveData.SchoolName);
+                ui_controller.answer2.text = gameplay_activeEvent.Answer_2.Replace(Constants.REPLACED_NAME_WORD, this.SaveData.CurrentSaveData.Name).Replace(Constants.REPLACED_SCHOOL_NAME_WORD, this.SaveData.CurrentSaveData.SchoolName);
             }
 
         }
@@ -1583,7 +1583,7 @@ public class GameController : MonoBehaviour
 
     SemesterItem ReplaceEventDisplayName(SemesterItem item)
     {
-        if (item.Character == "Gebetan")
+        if (item.Character == Constants.PERSON_INTEREST_PARSE_NAME)
         {
             item.DisplayName = this.SaveData.GetPersonInterest();
         }

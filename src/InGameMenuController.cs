@@ -188,7 +188,7 @@ public class InGameMenuController : MonoBehaviour
     {
         var charValue = GameController.Instance.SaveData.getMaxFlagValue();
         // The heart indicator appears only once the highest flag value reaches 2.
-        heartIndicatorInterest.gameObject.SetActive(charValue >= 2);
+        heartIndicatorInterest.gameObject.SetActive(charValue >= Constants.IN_RELATIONSHIP_VALUE);
 		getHeartColor (charValue);
         // Bars are addressed by index cast to EStatusType, relying on the same order as
         // SetStatusBar.
@@ -240,7 +240,7 @@ public class InGameMenuController : MonoBehaviour
         GameController.Instance.SaveData.checkSelingkuh(lastFlag);
 
         var charValue = GameController.Instance.SaveData.getMaxFlagValue();
-        heartIndicatorInterest.gameObject.SetActive(charValue >= 2);
+        heartIndicatorInterest.gameObject.SetActive(charValue >= Constants.IN_RELATIONSHIP_VALUE);
 		getHeartColor (charValue);
         // Requires a scene object named "debugText2" with a Text component; the text is appended
         // to on every answer.

@@ -30,7 +30,7 @@ public class NameBanner : MonoBehaviour
             _bannerBG.gameObject.SetActive(true);
             _bannerBG.sprite = newBanner;
             // "Self" is replaced by the player's saved name, e.g. "Self" shows as that name.
-            _bannerText.text = charName.Replace("Self", GameController.Instance.SaveData.CurrentSaveData.Name);
+            _bannerText.text = charName.Replace(Constants.SELF_NAME, GameController.Instance.SaveData.CurrentSaveData.Name);
         }
         else
         {

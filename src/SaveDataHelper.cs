@@ -310,10 +310,10 @@ public class SaveDataHelper : MonoBehaviour {
 				result = result <= CurrentSaveData.FlagValue[i] ? CurrentSaveData.FlagValue[i] : result;
 			}
 			
-			string sign =  (CurrentSaveData.Gender == "COWOK" ? "Kanca" : "Sohib");
+			string bestFriend =  (CurrentSaveData.Gender == "COWOK" ? Constants.BEST_MALE_FRIEND_NAME : Constants.BEST_FEMALE_FRIEND_NAME);
 			// Returns 0 while no real interest is picked. Unlike GetPersonInterest, the Interest
 			// flag is included in the maximum here.
-			return (_personInterest == sign ? 0 : result);
+			return (_personInterest == bestFriend ? 0 : result);
 	}
 
 	public int getLastFlagValue()
@@ -352,7 +352,7 @@ public class SaveDataHelper : MonoBehaviour {
 
 		for (int i = 0; i < CurrentSaveData.FlagValue.Count; i++)
 		{
-			if (CurrentSaveData.FlagName[i] == "Interest")	{
+			if (CurrentSaveData.FlagName[i] == Constants.IN_LOVE_FLAG)	{
 				intval = CurrentSaveData.FlagValue[i];
 			} else {
 				mfi = mfv < CurrentSaveData.FlagValue [i] ? i : mfi;
@@ -362,13 +362,13 @@ public class SaveDataHelper : MonoBehaviour {
 
 		// Fallback for when no flag qualifies; getMaxFlagValue and GetLoveInterest read this
 		// cached value.
-		_personInterest = CurrentSaveData.Gender == "COWOK" ? "Kanca" : "Sohib";
+		_personInterest = CurrentSaveData.Gender == "COWOK" ? Constants.BEST_MALE_FRIEND_NAME : Constants.BEST_FEMALE_FRIEND_NAME;
 		int semester = CurrentSaveData.Semester;
 		// A flag wins only when the highest non-Interest value is exactly 2; the strict comparison
 		// above keeps the earliest flag on a tie. From semester 5, Interest must also be at least
 		// 7. For example, with A:1, B:2, C:2, Interest:7 in semester 6, the result is B.
-		if (mfv == 2 && mfi > -1) {
-			if (semester < 5 || (semester >= 5 && intval >= 7)) {
+		if (mfv == Constants.IN_RELATIONSHIP_VALUE && mfi > -1) {
+			if (semester < 5 || (semester >= 5 && intval >= Constants.IN_LOVE_VALUE)) {
 				_personInterest = CurrentSaveData.FlagName [mfi];
 			}
 		}	
@@ -388,7 +388,7 @@ public class SaveDataHelper : MonoBehaviour {
 		int intval = 0;
 		for (int i = 0; i < CurrentSaveData.FlagValue.Count; i++)
 		{
-			if (CurrentSaveData.FlagName[i] == "Interest")	
+			if (CurrentSaveData.FlagName[i] == Constants.IN_LOVE_FLAG)	
 			{
 				intval = CurrentSaveData.FlagValue[i];
 				break;
@@ -397,7 +397,7 @@ public class SaveDataHelper : MonoBehaviour {
 
 		// Uses the interest cached by the last GetPersonInterest call and returns null while
 		// Interest is below 7 or absent.
-		return intval >= 7 ? _personInterest : null;
+		return intval >= Constants.IN_LOVE_VALUE ? _personInterest : null;
 	}
 
 	public void NewSemester()

@@ -322,7 +322,7 @@ public class extrasController : MonoBehaviour {
 		}
 		// Placeholders are replaced after the language branch, so both texts get the player and
 		// school names.
-		txtDesc.text = txtDesc.text.Replace("[namaplayer]", this.SaveData.CurrentSaveData.Name).Replace("[namasekolah]", this.SaveData.CurrentSaveData.SchoolName);
+		txtDesc.text = txtDesc.text.Replace(Constants.REPLACED_NAME_WORD, this.SaveData.CurrentSaveData.Name).Replace(Constants.REPLACED_SCHOOL_NAME_WORD, this.SaveData.CurrentSaveData.SchoolName);
 	}
 
 	public void openCG(int i)

@@ -14,19 +14,19 @@ public class panelExitController : MonoBehaviour
     {
         string namePerson = GameController.Instance.SaveData.GetPersonInterest();
         // The fallback name depends on the saved gender value "COWOK".
-        string iKan = GameController.Instance.SaveData.CurrentSaveData.Gender == "COWOK" ? "Kanca" : "Sohib";
+        string bestFriend = GameController.Instance.SaveData.CurrentSaveData.Gender == "COWOK" ? Constants.BEST_MALE_FRIEND_NAME : Constants.BEST_FEMALE_FRIEND_NAME;
         if (GameController.Instance.SaveData.CurrentSaveData.Language == "English")
         {
             txtTitle.text = "Exit";
             // When the interest name equals that fallback, the prompt leaves out the name.
-            txtText.text = namePerson== iKan? "Are you sure want to back to your Selbetia Life ?": "Are you sure want to leave " +namePerson+ " alone ?";
+            txtText.text = namePerson== bestFriend? "Are you sure want to back to your Selbetia Life ?": "Are you sure want to leave " +namePerson+ " alone ?";
             txtBtnCancel.text = "Cancel";
             txtBtnExit.text = "Exit";
         }
         else
         {
             txtTitle.text = "Keluar";
-            txtText.text = namePerson == iKan ? "Apa anda ingin kembali ke kehidupan Selbetia lagi ?" : "Apa anda yakin mau meninggalkan " + namePerson + " ?";
+            txtText.text = namePerson == bestFriend ? "Apa anda ingin kembali ke kehidupan Selbetia lagi ?" : "Apa anda yakin mau meninggalkan " + namePerson + " ?";
             txtBtnCancel.text = "Cancel";
             txtBtnExit.text = "Keluar";
         }

@@ -88,7 +88,7 @@ public class tutorialController : MonoBehaviour
                 if (lang == "English") txt = "Hello [namaplayer], I am your Principal. Before you start the game, I'll explain about this game first.";
                 else txt = "Halo [namaplayer], Saya Ibu Kepala Sekolah. Sebelum kamu memulai permainan, saya akan menjelaskan tentang permainan ini terlebih dahulu.";
                 // The saved player name replaces the placeholder. A null name just removes it.
-                txtBig.text = txt.Replace("[namaplayer]", GameController.Instance.SaveData.CurrentSaveData.Name);
+                txtBig.text = txt.Replace(Constants.REPLACED_NAME_WORD, GameController.Instance.SaveData.CurrentSaveData.Name);
                 break;
             case 1:
                 bigPanel.SetActive(true);
