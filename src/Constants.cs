@@ -25,7 +25,7 @@ public class Constants
 
     public const string stateMainMenu_sceneName = "UI_MainMenu";
 
-    public const string STATE_REGISGTER_NAME = "UI_Register";
+    public const string STATE_REGISTER_NAME = "UI_Register";
 
     public const string ERROR_INPUTNAME_MESSAGE = "Nama Tidak Boleh Kosong!";
 

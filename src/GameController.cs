@@ -215,10 +215,10 @@ public class GameController : MonoBehaviour
                 StateGameplay_LoadCharacter();
                 StateGameplay_LoadFace();
 
-                // The background swaps at once only when this event has no CG and testLastCG is
-                // non-null. testLastCG starts as an empty string, so a plain first event is also
+                // The background swaps at once only when this event has no CG and lastCG is
+                // non-null. lastCG starts as an empty string, so a plain first event is also
                 // immediate. Every other case waits 0.1 s.
-                if (gameplay_activeEvent.CG == null && testLastCG != null)
+                if (gameplay_activeEvent.CG == null && lastCG != null)
                 {
                     StateGameplay_LoadBackground();
                 }
@@ -238,7 +238,7 @@ public class GameController : MonoBehaviour
                     , 0.5f));
                     
                 StateGameplay_LoadCG(gameplay_activeEvent.CG);
-                testLastCG = gameplay_activeEvent.CG;
+                lastCG = gameplay_activeEvent.CG;
                 stateGameplay_state = STATE_GAMEPLAY_WAIT_SCENE;
 
                 break;
@@ -492,7 +492,7 @@ public class GameController : MonoBehaviour
 	public bool firstTimeBufferImg = false;
     Dictionary<string, Texture[]> dictionary_CharacterTexture = new Dictionary<string, Texture[]>();
     string cachedTrigger = Constants.CG_IDLE_TRIGGER_NAME;
-    string testLastCG = string.Empty;
+    string lastCG = string.Empty;
     string lastCharacterName = string.Empty;
     bool flagTempToColor = true;
 
@@ -573,9 +573,9 @@ public class GameController : MonoBehaviour
         {
             for (int i = 0; i < _chara.Count(); ++i)
             {
-                Color test = _chara[i].material.GetColor("_Color");
+                Color color = _chara[i].material.GetColor("_Color");
 
-                if (_chara[i].material.mainTexture != null && test.a == 0)
+                if (_chara[i].material.mainTexture != null && color.a == 0)
                 {
                         _chara[i].gameObject.SetActive(true);
                         StartCoroutine(tempToColorFlag(_chara[i],4));
@@ -646,19 +646,19 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	IEnumerator tempToTransparent(MeshRenderer obj, int multiply = 1)
 	{
-		Color test = obj.material.GetColor("_Color");
-		test.a = 1.0f;
+		Color color = obj.material.GetColor("_Color");
+		color.a = 1.0f;
 
-		while (test.a > 0)
+		while (color.a > 0)
 		{
-			test.a -= 2 * multiply * Time.deltaTime;
-			obj.material.SetColor("_Color", test);
+			color.a -= 2 * multiply * Time.deltaTime;
+			obj.material.SetColor("_Color", color);
 
 			yield return null;
 		}
 
-		test.a = 0f;
-		obj.material.SetColor("_Color", test);
+		color.a = 0f;
+		obj.material.SetColor("_Color", color);
 		obj.material.mainTexture = null;
 		obj.gameObject.SetActive(false);
 		yield return null;
@@ -670,19 +670,19 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	IEnumerator tempToColor(MeshRenderer obj, int multiply = 1)
 	{
-		Color test = obj.material.GetColor("_Color");
-		test.a = 0.0f;
+		Color color = obj.material.GetColor("_Color");
+		color.a = 0.0f;
 
-		while (test.a < 1)
+		while (color.a < 1)
 		{
-			test.a += 2 * multiply * Time.deltaTime;
-			obj.material.SetColor("_Color", test);
+			color.a += 2 * multiply * Time.deltaTime;
+			obj.material.SetColor("_Color", color);
 
 			yield return null;
 		}
 
-		test.a = 1.0f;
-		obj.material.SetColor("_Color", test);
+		color.a = 1.0f;
+		obj.material.SetColor("_Color", color);
 		yield return null;
 	}
 
@@ -693,19 +693,19 @@ public class GameController : MonoBehaviour
     IEnumerator tempToColorFlag(MeshRenderer obj, int multiply = 1)
     {
         flagTempToColor = false;
-        Color test = obj.material.GetColor("_Color");
-        test.a = 0.0f;
+        Color color = obj.material.GetColor("_Color");
+        color.a = 0.0f;
 
-        while (test.a < 1)
+        while (color.a < 1)
         {
-            test.a += 2 * multiply * Time.deltaTime;
-            obj.material.SetColor("_Color", test);
+            color.a += 2 * multiply * Time.deltaTime;
+            obj.material.SetColor("_Color", color);
 
             yield return null;
         }
 
-        test.a = 1.0f;
-        obj.material.SetColor("_Color", test);
+        color.a = 1.0f;
+        obj.material.SetColor("_Color", color);
         flagTempToColor = true;
         yield return null;
     }

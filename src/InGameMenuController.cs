@@ -19,7 +19,7 @@ public class InGameMenuController : MonoBehaviour
 {
     private RootController controller;
 
-    private bool cgDialogStilShow;
+    private bool cgDialogStillShow;
     public List<int> endSemesterAKA;
 
     public TextMeshProUGUI question;
@@ -207,9 +207,9 @@ public class InGameMenuController : MonoBehaviour
 		// Only 2, 3, 5, 7 and 9 change the heart animation; any other value leaves the current
 		// state as it is.
 		if (choice == 2 || choice == 3 || choice == 5 ||choice == 7 ||choice == 9) {
-			var temp = heartAnimator.GetInteger("heartValue");
+			var heartValue = heartAnimator.GetInteger("heartValue");
 			// Replaying only on change keeps the heart animation from restarting on every answer.
-			if(temp != choice){
+			if(heartValue != choice){
 				heartAnimator.SetInteger ("heartValue", choice);
 				heartAnimator.Play ("heartStatus");
 			}
@@ -234,7 +234,7 @@ public class InGameMenuController : MonoBehaviour
         }
 
         var lastFlag = GameController.Instance.SaveData.getLastFlagValue();
-        var temPers = GameController.Instance.SaveData.GetPersonInterest();
+        var personInterest = GameController.Instance.SaveData.GetPersonInterest();
         // lastFlag is read before checkSelingkuh runs, so the check sees the value from before any
         // change it makes.
         GameController.Instance.SaveData.checkSelingkuh(lastFlag);
@@ -246,7 +246,7 @@ public class InGameMenuController : MonoBehaviour
         // to on every answer.
         var txt = GameObject.Find("debugText2").GetComponent<Text>();
         txt.text += GameController.Instance.SaveData.getFlagValue();
-        txt.text += "\n i: "+temPers;
+        txt.text += "\n i: "+personInterest;
         txt.text += "\n l: "+ GameController.Instance.SaveData.GetLoveInterest();
     }
 
@@ -278,9 +278,9 @@ public class InGameMenuController : MonoBehaviour
     {
         // A tap while the CG text is still typing only ends the typing (ShowCgDialog then writes
         // the full text); the next tap advances.
-        if (cgDialogStilShow)
+        if (cgDialogStillShow)
         {
-            cgDialogStilShow = false;
+            cgDialogStillShow = false;
         }
         else
         {
@@ -508,8 +508,8 @@ public class InGameMenuController : MonoBehaviour
         var curWordIndex = 0;
 
         var currentDisplayString = string.Empty;
-        cgDialogStilShow = true;
-        while (curIndex < maxIndex && cgDialogStilShow)
+        cgDialogStillShow = true;
+        while (curIndex < maxIndex && cgDialogStillShow)
         {
             var curChar = displayCharArray[curIndex].ToString();
             Debug.Log(curChar);
@@ -533,7 +533,7 @@ public class InGameMenuController : MonoBehaviour
         }
         // Whether typing finished or was cut short, the full original text is restored.
         cgDialog.text = displayString;
-        cgDialogStilShow = false;
+        cgDialogStillShow = false;
     }
 
     /// <summary>

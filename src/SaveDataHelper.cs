@@ -346,17 +346,17 @@ public class SaveDataHelper : MonoBehaviour {
 
 	public string GetPersonInterest()
 	{
-		int mfi = -1;
-		int mfv = 0;
-		int intval = 0;
+		int maxFlagIndex = -1;
+		int maxFlagValue = 0;
+		int interestValue = 0;
 
 		for (int i = 0; i < CurrentSaveData.FlagValue.Count; i++)
 		{
 			if (CurrentSaveData.FlagName[i] == Constants.IN_LOVE_FLAG)	{
-				intval = CurrentSaveData.FlagValue[i];
+				interestValue = CurrentSaveData.FlagValue[i];
 			} else {
-				mfi = mfv < CurrentSaveData.FlagValue [i] ? i : mfi;
-				mfv = mfv < CurrentSaveData.FlagValue [i] ? CurrentSaveData.FlagValue [i] : mfv;
+				maxFlagIndex = maxFlagValue < CurrentSaveData.FlagValue [i] ? i : maxFlagIndex;
+				maxFlagValue = maxFlagValue < CurrentSaveData.FlagValue [i] ? CurrentSaveData.FlagValue [i] : maxFlagValue;
 			}
 		}
 
@@ -367,9 +367,9 @@ public class SaveDataHelper : MonoBehaviour {
 		// A flag wins only when the highest non-Interest value is exactly 2; the strict comparison
 		// above keeps the earliest flag on a tie. From semester 5, Interest must also be at least
 		// 7. For example, with A:1, B:2, C:2, Interest:7 in semester 6, the result is B.
-		if (mfv == Constants.IN_RELATIONSHIP_VALUE && mfi > -1) {
-			if (semester < 5 || (semester >= 5 && intval >= Constants.IN_LOVE_VALUE)) {
-				_personInterest = CurrentSaveData.FlagName [mfi];
+		if (maxFlagValue == Constants.IN_RELATIONSHIP_VALUE && maxFlagIndex > -1) {
+			if (semester < 5 || (semester >= 5 && interestValue >= Constants.IN_LOVE_VALUE)) {
+				_personInterest = CurrentSaveData.FlagName [maxFlagIndex];
 			}
 		}	
 
@@ -377,7 +377,7 @@ public class SaveDataHelper : MonoBehaviour {
 		GameObject debugTextInterest = GameObject.Find ("debugText2");
 		if (debugTextInterest)
 		{
-			debugTextInterest.GetComponent<Text> ().text = "mfv:" + mfv + "\nmi:" + mfi + "\nintval:" + intval + "\n";
+			debugTextInterest.GetComponent<Text> ().text = "mfv:" + maxFlagValue + "\nmi:" + maxFlagIndex + "\nintval:" + interestValue + "\n";
 		}
 
 		return _personInterest;
@@ -385,19 +385,19 @@ public class SaveDataHelper : MonoBehaviour {
 
 	public string GetLoveInterest()
 	{
-		int intval = 0;
+		int interestValue = 0;
 		for (int i = 0; i < CurrentSaveData.FlagValue.Count; i++)
 		{
 			if (CurrentSaveData.FlagName[i] == Constants.IN_LOVE_FLAG)	
 			{
-				intval = CurrentSaveData.FlagValue[i];
+				interestValue = CurrentSaveData.FlagValue[i];
 				break;
 			}
 		}
 
 		// Uses the interest cached by the last GetPersonInterest call and returns null while
 		// Interest is below 7 or absent.
-		return intval >= Constants.IN_LOVE_VALUE ? _personInterest : null;
+		return interestValue >= Constants.IN_LOVE_VALUE ? _personInterest : null;
 	}
 
 	public void NewSemester()

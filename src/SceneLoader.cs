@@ -76,11 +76,11 @@ public class SceneLoader : MonoBehaviour
         
     }
 
-    private bool ActivateSceneInternal(int buildIndex)
+    private bool ActivateSceneInternal(int handleIndex)
     {
-        bool loaded = SceneState.Loaded == sceneLoaderHandles[buildIndex].state;
-        bool active = SceneState.Active == sceneLoaderHandles[buildIndex].state;
-        bool disabled = SceneState.Disabled == sceneLoaderHandles[buildIndex].state;
+        bool loaded = SceneState.Loaded == sceneLoaderHandles[handleIndex].state;
+        bool active = SceneState.Active == sceneLoaderHandles[handleIndex].state;
+        bool disabled = SceneState.Disabled == sceneLoaderHandles[handleIndex].state;
         return loaded || active || disabled;
     }
 
@@ -354,11 +354,11 @@ public class SceneLoader : MonoBehaviour
                 case SceneState.Unloading:
                     // Read the build index first: slh is a reference to the table slot, and
                     // SwitchToStateUnloaded nulls that slot, so slh is null afterwards.
-                    int b = slh.buildIndex;
+                    int buildIndex = slh.buildIndex;
                     SwitchToStateUnloaded(ref slh);
                     // The scene is no longer in the table, so this takes a free slot (possibly the
                     // same one) and starts a new additive load.
-                    LoadScene(b);
+                    LoadScene(buildIndex);
                     break;
             }
         }
@@ -384,11 +384,11 @@ public class SceneLoader : MonoBehaviour
         {
             if (slh.state == SceneState.Unloading)
             {
-                int b = slh.buildIndex;
+                int buildIndex = slh.buildIndex;
                 SwitchToStateUnloaded(ref slh);
-                LoadScene(b);
+                LoadScene(buildIndex);
                 // Marks the new handle so it becomes visible once its load completes.
-                ActivateScene(b);
+                ActivateScene(buildIndex);
             }
             else
             {

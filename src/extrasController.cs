@@ -163,10 +163,10 @@ public class extrasController : MonoBehaviour {
     /// A character counts as unlocked when their event string is non-empty and not "0000". Any
     /// index outside 0–3 returns false.
     /// </summary>
-    private bool checkChar(int test)
+    private bool checkChar(int index)
     {
         bool result = false;
-        switch (test)
+        switch (index)
         {
             case 0:
                 result = (this.SaveData.CurrentSaveData.mitaEvent.Length > 0 && this.SaveData.CurrentSaveData.mitaEvent != "0000");
@@ -189,10 +189,10 @@ public class extrasController : MonoBehaviour {
 	/// Within a character the event string is read right to left. For example, rikaEvent "0011"
 	/// unlocks 4 and 5 but not 6 or 7. Indices above 15 return false.
 	/// </summary>
-	private bool checkCGOn(int test)
+	private bool checkCGOn(int index)
     {
 		bool result = false;
-		switch (test)
+		switch (index)
         {
 			case 0:
                 result = (this.SaveData.CurrentSaveData.mitaEvent[3] == '1');

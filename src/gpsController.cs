@@ -155,26 +155,26 @@ public class gpsController : genericSingletonClass<gpsController>
         }
 
 
-        string loveIs = GameController.Instance.SaveData.GetLoveInterest();
+        string loveInterest = GameController.Instance.SaveData.GetLoveInterest();
         // A missing love interest becomes the text "null", so event "4/1/0" with no partner turns
         // into "4/1/0/null" and matches the Selbetia case.
-        loveIs = (loveIs != null) ? loveIs : "null";
+        loveInterest = (loveInterest != null) ? loveInterest : "null";
 
         string ach = GameController.Instance.SaveData.CurrentSaveData.achievementList;
 
-        eventName = (eventName == "4/1/0") ? (eventName + "/" + loveIs) : eventName;
+        eventName = (eventName == "4/1/0") ? (eventName + "/" + loveInterest) : eventName;
 
         string eventKey = "null";
-        string day = "null";
-        int num = 0;
+        string partner = "null";
+        int dayCount = 0;
         // Day events have the form "day/<count>/<partner>". For example, "day/60/null" gives
-        // eventKey "day", num 60 and day "null". A count that is not a number makes int.Parse
-        // throw.
+        // eventKey "day", dayCount 60 and partner "null". A count that is not a number makes
+        // int.Parse throw.
         if (eventName.Contains("day/"))
         {
             eventKey = eventName.Split('/')[0];
-            num = int.Parse(eventName.Split('/')[1]);
-            day = eventName.Split('/')[2];
+            dayCount = int.Parse(eventName.Split('/')[1]);
+            partner = eventName.Split('/')[2];
             eventName = eventKey;
         }
 
@@ -431,12 +431,12 @@ public class gpsController : genericSingletonClass<gpsController>
                 }
                 break;
 
-            // Milestones apply only while day is "null", so only single-player day counts count.
-            // The nested thresholds unlock every tier reached in one call; for example, num 120
+            // Milestones apply only while partner is "null", so only single-player day counts count.
+            // The nested thresholds unlock every tier reached in one call; for example, dayCount 120
             // unlocks flags 23, 24 and 25.
             case "day":
-                debugText.text = day;
-                if (day == "null" && num >= 20)
+                debugText.text = partner;
+                if (partner == "null" && dayCount >= 20)
                 {//default null
                     if (ach.Substring(23, 1) == "0")
                     {
@@ -445,7 +445,7 @@ public class gpsController : genericSingletonClass<gpsController>
                         UnlockAchievement("ACHIEVEMENT_ID_JOMBLO_NEWBIE");
                         ach = changeChar(ach, 23, '1');
                     }
-                    if (num >= 60)
+                    if (dayCount >= 60)
                     {
                         if (ach.Substring(24, 1) == "0")
                         {
@@ -454,7 +454,7 @@ public class gpsController : genericSingletonClass<gpsController>
                             UnlockAchievement("ACHIEVEMENT_ID_JOMBLO_ROOKIE");
                             ach = changeChar(ach, 24, '1');
                         }
-                        if (num >= 100)
+                        if (dayCount >= 100)
                         {
                             if (ach.Substring(25, 1) == "0")
                             {
@@ -463,7 +463,7 @@ public class gpsController : genericSingletonClass<gpsController>
                                 UnlockAchievement("ACHIEVEMENT_ID_JOMBLO_EXPERT");
                                 ach = changeChar(ach, 25, '1');
                             }
-                            if (num >= 250)
+                            if (dayCount >= 250)
                             {
                                 if (ach.Substring(26, 1) == "0")
                                 {
@@ -472,7 +472,7 @@ public class gpsController : genericSingletonClass<gpsController>
                                     UnlockAchievement("ACHIEVEMENT_ID_JOMBLO_DEWA");
                                     ach = changeChar(ach, 26, '1');
                                 }
-                                if (num >= 360)
+                                if (dayCount >= 360)
                                 {
                                     if (ach.Substring(27, 1) == "0")
                                     {

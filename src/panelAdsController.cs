@@ -66,12 +66,12 @@ public class panelAdsController : MonoBehaviour {
     {
         float timer = 0;
         float timerTemp = 0;
-        bool test = false;
+        bool loaded = false;
         string dotString = string.Empty;
-        while (!test && timer < secondsTimeout)
+        while (!loaded && timer < secondsTimeout)
         {
             timer += Time.deltaTime;
-            test = adsController.IsVideoAdLoaded();
+            loaded = adsController.IsVideoAdLoaded();
             // timerTemp holds the last whole second reached, so the dots change about once a
             // second and cycle through ".", "..", "..." and then empty.
             if(timer > timerTemp)
@@ -83,7 +83,7 @@ public class panelAdsController : MonoBehaviour {
             yield return null;
         }
 
-        action(test);
+        action(loaded);
         yield return null;
     }
 
