@@ -124,8 +124,7 @@ public class GameController : MonoBehaviour
 			this.SaveData.CurrentSaveData.Semester = this.SaveData.CurrentSaveData.cheatSemester;
 		}
         
-        int shortDesc = Instance.SaveData.CurrentSaveData.countEndGame;
-        gpsController.Instance.checkAchievement("new/"+shortDesc);
+        gpsController.Instance.checkAchievement("new/"+Instance.SaveData.CurrentSaveData.countEndGame);
         stateGameplay_rootGameObject.SetActive(true);
         ui_controller = stateGameplay_rootGameObject.GetComponent<InGameMenuController>();
 
@@ -1113,8 +1112,7 @@ public class GameController : MonoBehaviour
                     // One pool entry is drawn as active and the rest stay pooled. With an empty
                     // pool, Range(0, 0) returns 0 and the index throws, so the block needs at
                     // least one row with an ID.
-                    int loopCountTemp = gameplay_randomEvent.Count;
-                    int randomEventTemp = UnityEngine.Random.Range(0, loopCountTemp);
+                    int randomEventTemp = UnityEngine.Random.Range(0, gameplay_randomEvent.Count);
                     gameplay_activeEvent = gameplay_randomEvent[randomEventTemp];
                     gameplay_randomEvent.Remove(gameplay_activeEvent);
                 }
@@ -1498,12 +1496,11 @@ public class GameController : MonoBehaviour
 		// Counts days across 60-day semesters: semester 3, day 14 gives 134, sent as
 		// "day/134/<interest or null>".
 		string day = (((this.SaveData.CurrentSaveData.Semester - 1) * 60) + this.SaveData.CurrentSaveData.Day).ToString();
-        string hitung2 = "day/"+day+"/"+(liked == null ? "null" : liked);
 
 		// Needs an active object named "debugText4".
 		Text debugText4 = GameObject.Find("debugText4").GetComponent<Text>();
 		   debugText4.text = day;
-        gpsController.Instance.checkAchievement(hitung2);
+        gpsController.Instance.checkAchievement("day/"+day+"/"+(liked == null ? "null" : liked));
     }
 
 	void Gameplay_clearAnswer()

@@ -105,16 +105,14 @@ public class SaveDataHelper : MonoBehaviour {
 
     public bool CheckNewSemesterStatsPass()
     {
-        bool result;
         for (int i = 0; i < CurrentSaveData.Stats.Length; i++)
         {
             StatusRequirementData req = GetStatusRequirement((EStatusType)i);
             if(req == null)
             { continue; }
 
-            result = CurrentSaveData.CheckValueNewSemester((EStatusType)i, req.NewSemesterMinValue);
-            if (result == false)
-            { return result; }
+            if (CurrentSaveData.CheckValueNewSemester((EStatusType)i, req.NewSemesterMinValue) == false)
+            { return false; }
         }
 
 

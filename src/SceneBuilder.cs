@@ -105,8 +105,7 @@ public class SceneBuilder : MonoBehaviour
     {
         if (IsStoryCG() && IsStoryCGActive())
         {
-            bool cgScene = controller.sceneLoader.IsSceneLoaded("CG_" + storyCG.Collection[indexStoryCG].Background);
-            return cgScene;
+            return controller.sceneLoader.IsSceneLoaded("CG_" + storyCG.Collection[indexStoryCG].Background);
         }
 
         bool bgScene = controller.sceneLoader.IsSceneLoaded("BG_" + sceneScript.BG);

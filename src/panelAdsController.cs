@@ -1,4 +1,4 @@
-using SceneManagerController = UnityEngine.SceneManagement.SceneManager;
+using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
@@ -143,6 +143,6 @@ public class panelAdsController : MonoBehaviour {
 
 
     public void restartGame() {
-        SceneManagerController.LoadScene(0);
+        SceneManager.LoadScene(0);
     }
 }

@@ -136,7 +136,7 @@ namespace Selbetia.MainMenu
             gpsController.Instance.startGPS();
             // Sign-in is attempted only while isLogin is 1 or less.
             if (GameController.Instance.SaveData.CurrentSaveData.isLogin <= 1)
-                gpsController.Instance.SignIn(new System.Action<bool>(callBackSignUpGoogle));
+                gpsController.Instance.SignIn(callBackSignUpGoogle);
 
             // The text shows isLogin and whether the Play Games local user is authenticated, as 1
             // or 0.
