@@ -1217,7 +1217,7 @@ public class GameController : MonoBehaviour
 
         // Checked right after the stat changes. When set, the run is saved and ends here without a
         // next event.
-        if (_saveData.CurrentSaveData.GameOverState != 0)
+        if (_saveData.CurrentSaveData.GameOverState != (int)GAME_OVER.NO)
         {
             SaveData.Save();
             ui_controller.GameOver();

@@ -401,7 +401,7 @@ public class InGameMenuController : MonoBehaviour
 		GameController.Instance.SaveData.SetStat(EStatusType.Mon, 50);
 		GameController.Instance.SaveData.SetStat(EStatusType.Soc, 50);
 
-		GameController.Instance.SaveData.CurrentSaveData.GameOverState = 0;
+		GameController.Instance.SaveData.CurrentSaveData.GameOverState = (int)GAME_OVER.NO;
 
 		this.NextSemesterAnimFinished();
 
@@ -422,7 +422,7 @@ public class InGameMenuController : MonoBehaviour
 		GameController.Instance.SaveData.SetStat(EStatusType.Mod, 50);
 		GameController.Instance.SaveData.SetStat(EStatusType.Mon, 50);
 		GameController.Instance.SaveData.SetStat(EStatusType.Soc, 50);
-		GameController.Instance.SaveData.CurrentSaveData.GameOverState = 0;
+		GameController.Instance.SaveData.CurrentSaveData.GameOverState = (int)GAME_OVER.NO;
 		this.NextSemesterAnimFinished();
 		setPanelIAP (false);
 	}

@@ -55,7 +55,7 @@ public class SaveDataHelper : MonoBehaviour {
 		CurrentSaveData.CurrentEventID = string.Empty;
 		CurrentSaveData.RandomCount = 0;
 		CurrentSaveData.CompletedEvent = 0;
-		CurrentSaveData.GameOverState = 0;
+		CurrentSaveData.GameOverState = (int)GAME_OVER.NO;
 
 		CurrentSaveData.FlagName.Clear();
 		CurrentSaveData.FlagValue.Clear();

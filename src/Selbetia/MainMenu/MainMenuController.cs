@@ -58,8 +58,8 @@ namespace Selbetia.MainMenu
             GameController.Instance.SaveData.Load();
 
             // A save counts as continuable only with a non-empty name other than "Jomblo Hakiki"
-            // and GameOverState 0; NewGame and NewGameCheat test the same three conditions.
-            if (GameController.Instance.SaveData.CurrentSaveData.Name == string.Empty || GameController.Instance.SaveData.CurrentSaveData.Name == "Jomblo Hakiki" || GameController.Instance.SaveData.CurrentSaveData.GameOverState != 0)
+            // and GameOverState NO; NewGame and NewGameCheat test the same three conditions.
+            if (GameController.Instance.SaveData.CurrentSaveData.Name == string.Empty || GameController.Instance.SaveData.CurrentSaveData.Name == "Jomblo Hakiki" || GameController.Instance.SaveData.CurrentSaveData.GameOverState != (int)GAME_OVER.NO)
             {
                 btnProfile.interactable = false;
                 _continueButton.interactable = false;
@@ -209,7 +209,7 @@ namespace Selbetia.MainMenu
             if (GameController.Instance.SaveData.IsSaveExist()
                 && GameController.Instance.SaveData.CurrentSaveData.Name != string.Empty
                 && GameController.Instance.SaveData.CurrentSaveData.Name != "Jomblo Hakiki"
-                && GameController.Instance.SaveData.CurrentSaveData.GameOverState == 0)
+                && GameController.Instance.SaveData.CurrentSaveData.GameOverState == (int)GAME_OVER.NO)
             {
                 // An ongoing save shows a confirmation instead of starting over; warningNewYes
                 // then starts the new game.
@@ -227,7 +227,7 @@ namespace Selbetia.MainMenu
             if (GameController.Instance.SaveData.IsSaveExist()
                 && GameController.Instance.SaveData.CurrentSaveData.Name != string.Empty
                 && GameController.Instance.SaveData.CurrentSaveData.Name != "Jomblo Hakiki"
-                && GameController.Instance.SaveData.CurrentSaveData.GameOverState == 0)
+                && GameController.Instance.SaveData.CurrentSaveData.GameOverState == (int)GAME_OVER.NO)
             {
                 panelWarningNew.SetActive(true);
             }
