@@ -270,10 +270,10 @@ public class GameController : MonoBehaviour
                         {
                             // Without a CG, the text starts after 0.75 s, or after 0.25 s when the
                             // body is already fully opaque.
-                            Color clr2 = _chara[0].material.GetColor("_Color");
+                            Color bodyColor = _chara[0].material.GetColor("_Color");
                             float speedText = 0.75f;
 
-                            if (clr2.a == 1)
+                            if (bodyColor.a == 1)
                             {
                                 speedText = speedText - 0.5f;
                             }
